@@ -174,10 +174,10 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            foreach (var pair in new[] { (layer1, layer2), (layer2, layer1) })
-                if (ignore) Engine.ignoredLayers.Add(pair); else Engine.ignoredLayers.Remove(pair);
+            Engine.ignoredLayers.Add((layer1, layer2));
+            Engine.ignoredLayers.Add((layer2, layer1));
         }
     }
 }
