@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,13 +14,13 @@ public class RuleTests : GameTest
         Remove("Enemy", "Spawner");
         var shooter = Spawn(Game.shooter, 4f, 0f).GetComponent<EnemyShooterMovement>();
         // Salvo: 3 shots startTimeShoot / salvoCooldown = 0.5 s apart, then the 2 s cooldown.
-        var salvo = Appearing("Projectile(Clone)", 5f);
-        Assert.Equal(new[] { 0.5f, 0.5f, 2f }, salvo.Zip(salvo.Skip(1), (a, b) => MathF.Floor((b - a) * 10f) / 10f).Take(3));
+        // The gaps between shots, to a tenth of a second below.
+        static IEnumerable<float> Gaps(List<float> times) => times.Zip(times.Skip(1), (a, b) => MathF.Floor((b - a) * 10f) / 10f);
+        Assert.Equal(new[] { 0.5f, 0.5f, 2f }, Gaps(Appearing("Projectile(Clone)", 5f)).Take(3));
         UnityEngine.Object.Destroy(shooter.gameObject);
         shooter = Spawn(Game.shooter, 4f, 0f).GetComponent<EnemyShooterMovement>();
         shooter.salvo = 0;
-        var continuous = Appearing("Projectile(Clone)", 4f);
-        Assert.Equal(new[] { 1f, 1f }, continuous.Zip(continuous.Skip(1), (a, b) => MathF.Floor((b - a) * 10f) / 10f).Take(2));
+        Assert.Equal(new[] { 1f, 1f }, Gaps(Appearing("Projectile(Clone)", 4f)).Take(2));
         (shooter.moveSpeed, shooter.transform.position) = (0f, new Vector3(9f, 0f, 0f));
         Assert.Empty(Appearing("Projectile(Clone)", 3f));
     }
