@@ -25,7 +25,7 @@ public class EnemyCollision : MonoBehaviour
     /// effect immediately.
     /// </summary>
     void OnCollisionEnter2D(UnityEngine.Collision2D other) {
-        if (other.collider.tag == "Bullet") {
+        if (other.collider.tag == "Bullet" && lifePoints > 0) {
             lifePoints -= MovementPlayer.playerDamage;
             if (lifePoints <= 0){
                 Death();
@@ -61,6 +61,8 @@ public class EnemyCollision : MonoBehaviour
                 Destroy(Instantiate(bloodParticles, transform.position, Quaternion.identity), 4f);
             }
             Destroy(gameObject);
+            // A dying enemy keeps its spent health, so later hits before the destroy are ignored.
+            return;
         }
         // A surviving enemy is back to full health here.
         lifePoints = GetComponent<EnemyDamage>().health;

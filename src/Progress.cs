@@ -27,7 +27,7 @@ public class Progress : MonoBehaviour
             player = GameObject.FindWithTag("Player");
         }
 
-        if (GameObject.Find("LevelLoader").GetComponent<LevelLoader>() != null) {
+        if (GameObject.Find("LevelLoader") != null && GameObject.Find("LevelLoader").GetComponent<LevelLoader>() != null) {
             loader = GameObject.Find("LevelLoader").GetComponent<LevelLoader>();
         } else {
             EndScene(2);

@@ -160,6 +160,12 @@ public class JobTests : GameTest
         Assert.Equal(("1", "1"), (Text("Score"), Text("SpawnersLeft")));
         Assert.NotNull(Find("DeathAnimation(Clone)"));
         Assert.NotNull(Find("Blood(Clone)"));
+        // Two bullets in one step kill once.
+        MovementPlayer.playerDamage = 2f;
+        var twice = Spawn(Game.chaser, -2f, 0f);
+        Spawn(Game.bullet, -2f, 0f);
+        Shoot(twice);
+        Assert.Equal("2", Text("Score"));
     }
 
     [Fact]

@@ -61,7 +61,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void LevelEndWaitsForPickupsHappensOnceAndNeedsAPlayer()
+    public void LevelEndWaitsForPickupsHappensOnceAndNeedsAPlayerAndALoader()
     {
         Load(1);
         var pickup = Spawn(Game.damagePickup, 5f, 5f);
@@ -81,6 +81,11 @@ public class RuleTests : GameTest
         UnityEngine.SceneManagement.SceneManager.LoadScene(1);
         Engine.Frame();
         Player.tag = "Untagged";
+        Engine.Frame();
+        Assert.Equal(0, Scene);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+        Engine.Frame();
+        Find("LevelLoader").name = "Loader";
         Engine.Frame();
         Assert.Equal(0, Scene);
     }
