@@ -30,7 +30,7 @@ public class Shooting : MonoBehaviour
         // shot waits a full interval.
         if (isVisible && Input.GetButtonDown("Fire1"))
         {
-            mousePos = (Vector2)gameObject.GetComponent<MovementPlayer>().cam.ScreenToWorldPoint(Input.mousePosition);
+            mousePos = gameObject.GetComponent<MovementPlayer>().cam.ScreenToWorldPoint(Input.mousePosition);
             
             Shoot();
         }
@@ -38,7 +38,7 @@ public class Shooting : MonoBehaviour
         {
            
 
-            mousePos = (Vector2)gameObject.GetComponent<MovementPlayer>().cam.ScreenToWorldPoint(Input.mousePosition);
+            mousePos = gameObject.GetComponent<MovementPlayer>().cam.ScreenToWorldPoint(Input.mousePosition);
             heldShotTime -= Time.deltaTime;
             if (heldShotTime <= 0)
             {
@@ -55,9 +55,9 @@ public class Shooting : MonoBehaviour
         Rigidbody2D rb2d = bullet.GetComponent<Rigidbody2D>();
         // Aimed from the bullet's spawn position rather than the player, so the direction is
         // measured from the fire point.
-        Vector2 test3 = mousePos - rb2d.position ;
-        test3.Normalize();
-        rb2d.AddForce(test3 * bulletForce, ForceMode2D.Impulse);
+        Vector2 direction = mousePos - rb2d.position ;
+        direction.Normalize();
+        rb2d.AddForce(direction * bulletForce, ForceMode2D.Impulse);
         if (sound != null)
         {
             sound.PlaySound("Shot");
