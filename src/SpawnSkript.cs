@@ -80,8 +80,8 @@ public class SpawnSkript : MonoBehaviour
         if (!respawn)
         {
             otherSpawners = GameObject.FindGameObjectsWithTag("Spawner");
-            // If this is the last spawner and the player is not active, it turns into a one-enemy
-            // respawner instead of vanishing.
+            // If this is the last spawner and the boss phase is not active, it turns into a
+            // one-enemy respawner instead of vanishing.
             if (otherSpawners.Length == 1 && !player.isActive)
             {
                 respawn = true;
@@ -96,7 +96,7 @@ public class SpawnSkript : MonoBehaviour
             pickUp.GetComponent<PickupValue>().damageValue = UnityEngine.Random.Range(minDmgChange, maxDmgChange);
             pickUp.GetComponent<PickupValue>().healthValue = UnityEngine.Random.Range(minHealthChange, maxHealthChange);
         }
-        // A respawner refills and keeps running unless the player is active.
+        // A respawner refills and keeps running until the boss phase is active.
         if (!respawn || player.isActive)
         {
             Destroy(gameObject);
